@@ -7,9 +7,7 @@ using System.Collections.Generic;
 using System.Data;
 
 using fentera.entity;
-using fentera.modelo;
 
-using BaseNegocio = fentera.modelo.negocioDB;
 
 namespace fentera.negocio
 {

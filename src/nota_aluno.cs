@@ -11,7 +11,7 @@ namespace fentera.negocio
     /// <summary>
     /// Report-card queries for a student's classes.
     /// </summary>
-    public class nota_aluno : fentera.modelo.negocioDB, fentera.interfaces.inota_aluno
+    public class nota_aluno : BaseNegocio, fentera.interfaces.inota_aluno
     {
         public WISELista<cdb_boletim> listar(int ID_ALUNO, DateTime dataRef)
         {

@@ -1,0 +1,9 @@
+using System;
+
+namespace fentera.entity
+{
+    [Serializable]
+    public class Professor : entidade<Professor>
+    {
+    }
+}

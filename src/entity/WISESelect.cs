@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace fentera.entity
+{
+    [Serializable]
+    public class WISESelect : List<SelectValue>
+    {
+    }
+}

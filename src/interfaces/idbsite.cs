@@ -1,0 +1,11 @@
+using System.Data;
+using System;
+using fentera.comum;
+
+namespace fentera.interfaces
+{
+    public interface idbsite
+    {
+        long sync_triggered();
+    }
+}

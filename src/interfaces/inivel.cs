@@ -1,0 +1,8 @@
+using fentera.entity;
+
+namespace fentera.interfaces
+{
+    public interface inivel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace fentera.models
+{
+    [Serializable]
+    public class atualizarLastMsg : fentera.entity.entidade<atualizarLastMsg>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace fentera.models
+{
+    [Serializable]
+    public class chatChannelList : fentera.entity.entidade<chatChannelList>
+    {
+    }
+}

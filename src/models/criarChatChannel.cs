@@ -1,0 +1,9 @@
+using System;
+
+namespace fentera.models
+{
+    [Serializable]
+    public class criarChatChannel : fentera.entity.entidade<criarChatChannel>
+    {
+    }
+}
