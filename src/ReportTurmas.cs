@@ -25,10 +25,10 @@ namespace fentera.negocio
         /// </summary>
         public ReportTurmas(string nomeProfessor)
         {
-            baseFontNormal = new Font(Font.FontFamily.HELVETICA, 7.5f, Font.NORMAL);
-            baseFontNormalBold = new Font(Font.FontFamily.HELVETICA, 7.5f, Font.BOLD);
-            baseFontBold = new Font(Font.FontFamily.HELVETICA, 8.5f, Font.BOLD);
-            baseFontSmall = new Font(Font.FontFamily.COURIER, 6.5f, Font.NORMAL);
+            baseFontNormal = new Font(Font.HELVETICA, 7.5f, Font.NORMAL);
+            baseFontNormalBold = new Font(Font.HELVETICA, 7.5f, Font.BOLD);
+            baseFontBold = new Font(Font.HELVETICA, 8.5f, Font.BOLD);
+            baseFontSmall = new Font(Font.COURIER, 6.5f, Font.NORMAL);
 
 
             ms = new MemoryStream();
@@ -45,7 +45,6 @@ namespace fentera.negocio
             // OnOpenDocument are never filled in.
             w.PageEvent = PDFHeader;
             document.Open();
-            document.SetAccessibleAttribute(PdfName.NONE, new PdfString("TurmaXProfessor"));
         }
 
         /// <summary>
@@ -293,9 +292,9 @@ namespace fentera.negocio
         {
             base.OnEndPage(writer, document);
 
-            Font baseFontNormalSm = new Font(Font.FontFamily.HELVETICA, 7.5f, Font.NORMAL);
-            Font baseFontNormalSmBold = new Font(Font.FontFamily.HELVETICA, 7.5f, Font.BOLD);
-            Font baseFontNormal = new Font(Font.FontFamily.HELVETICA, 9, Font.BOLD, BaseColor.BLACK);
+            Font baseFontNormalSm = new Font(Font.HELVETICA, 7.5f, Font.NORMAL);
+            Font baseFontNormalSmBold = new Font(Font.HELVETICA, 7.5f, Font.BOLD);
+            Font baseFontNormal = new Font(Font.HELVETICA, 9, Font.BOLD, BaseColor.Black);
 
             PdfPTable tbHeaderMain = new PdfPTable(new float[] { 30f, 10f })
             {

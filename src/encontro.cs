@@ -250,7 +250,7 @@ namespace fentera.negocio
             list.Add(new SelectValue() { text = "America / Halifax", value = "America/Halifax" });
             list.Add(new SelectValue() { text = "America / Puerto_Rico", value = "America/Puerto_Rico" });
             list.Add(new SelectValue() { text = "America / Caracas", value = "America/Caracas" });
-            list.Add(new SelectValue() { text = "AAmerica / Santiago", value = "America/Santiago" });
+            list.Add(new SelectValue() { text = "America / Santiago", value = "America/Santiago" });
             list.Add(new SelectValue() { text = "America / St_Johns", value = "America/St_Johns" });
             list.Add(new SelectValue() { text = "America / Montevideo", value = "America/Montevideo" });
             list.Add(new SelectValue() { text = "America / Araguaina", value = "America/Araguaina" });

@@ -8,7 +8,8 @@ namespace ralvelin.com.conexao
     /// <summary>
     /// One connection with its parameter list. A transaction keeps the connection open until
     /// CommitTransaction or RollbackTransaction; without one, each call opens and closes it.
-    /// Parameter names are trimmed and lose a leading @.
+    /// Parameter names are trimmed and lose a leading @; a name added twice is sent twice to a
+    /// procedure, and a dbquery takes the last value.
     /// </summary>
     public class conection_i
     {
@@ -16,8 +17,7 @@ namespace ralvelin.com.conexao
         private readonly string connectionString;
         private DbConnection con;
         private DbTransaction tran;
-        private readonly Dictionary<string, object> parametros = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-        private readonly List<string> ordem = new List<string>();
+        private readonly List<KeyValuePair<string, object>> parametros = new List<KeyValuePair<string, object>>();
 
         public conection_i(DbProviderFactory factory, string connectionString)
         {
@@ -28,17 +28,11 @@ namespace ralvelin.com.conexao
         public void ParameterClear()
         {
             parametros.Clear();
-            ordem.Clear();
         }
 
         public void ParameterAdd(string name, object value)
         {
-            name = name.Trim().TrimStart('@');
-            if (!parametros.ContainsKey(name))
-            {
-                ordem.Add(name);
-            }
-            parametros[name] = value;
+            parametros.Add(new KeyValuePair<string, object>(name.Trim().TrimStart('@'), value));
         }
 
         public void BeginTransaction()
@@ -82,8 +76,13 @@ namespace ralvelin.com.conexao
 
         public DataTable ExecuteQuery(dbquery query)
         {
+            Dictionary<string, object> valores = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            foreach (KeyValuePair<string, object> p in parametros)
+            {
+                valores[p.Key] = p.Value;
+            }
             Dictionary<string, object> usados = new Dictionary<string, object>();
-            DbCommand cmd = Command(query.montar(parametros, usados), CommandType.Text);
+            DbCommand cmd = Command(query.montar(valores, usados), CommandType.Text);
             foreach (KeyValuePair<string, object> p in usados)
             {
                 cmd.Parameters.Add(Parameter(p.Key, p.Value));
@@ -136,9 +135,9 @@ namespace ralvelin.com.conexao
         private DbCommand Procedure(string name)
         {
             DbCommand cmd = Command(name, CommandType.StoredProcedure);
-            foreach (string p in ordem)
+            foreach (KeyValuePair<string, object> p in parametros)
             {
-                cmd.Parameters.Add(Parameter(p, parametros[p]));
+                cmd.Parameters.Add(Parameter(p.Key, p.Value));
             }
             return cmd;
         }

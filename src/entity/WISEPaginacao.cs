@@ -9,5 +9,6 @@ namespace fentera.entity
         public int ultimo { get; set; }
         public int quantidade { get; set; }
         public int total { get; set; }
+        public int termino { get; set; }
     }
 }

@@ -5,5 +5,13 @@ namespace fentera.entity
     [Serializable]
     public class tb_mytext_turma : entidade<tb_mytext_turma>
     {
+        public long? ID_MEMO_TEXTO { get; set; }
+        public string DS_TITULO { get; set; }
+        public long? ID_NIVEL { get; set; }
+        public string DS_NIVEL { get; set; }
+        public string DS_INTRO { get; set; }
+        public long? ID_SITUACAO { get; set; }
+        public DateTime? DT_INCL { get; set; }
+        public bool? FL_LIBERADO { get; set; }
     }
 }
