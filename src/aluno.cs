@@ -49,8 +49,7 @@ namespace fentera.negocio
 
         public WISESelect turmaListNivalwise(int nivelId)
         {
-            // There is no space between the level id and "order by" in the built text.
-            return SelectValue.CreateList(DB.ExecuteQuery("select DESCRICAO,  CODIGO from TB_ACCESS_TURMAS where NIVEL= " + nivelId + "order by DESCRICAO"), "CODIGO", "DESCRICAO");
+            return SelectValue.CreateList(DB.ExecuteQuery("select DESCRICAO,  CODIGO from TB_ACCESS_TURMAS where NIVEL= " + nivelId + " order by DESCRICAO"), "CODIGO", "DESCRICAO");
         }
 
         public WISESelect selectlistAccess(string tipo)

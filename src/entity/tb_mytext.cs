@@ -12,7 +12,7 @@ namespace fentera.entity
         public DateTime? DT_INCL { get; set; }
         public long? ID_NIVEL { get; set; }
         public string DS_NIVEL { get; set; }
-        public bool? FL_ATIVO { get; set; }
+        public int? FL_ATIVO { get; set; }
         public bool? FL_LIBERADO { get; set; }
         public int? NR_MSG_ABERTAS { get; set; }
         public int? NR_MSG { get; set; }

@@ -8,7 +8,7 @@ namespace fentera.entity
         public long? ID_PROFESSOR { get; set; }
         public string DS_NOME { get; set; }
         public string CD_MATRICULA { get; set; }
-        public bool? FL_ATIVO { get; set; }
+        public int? FL_ATIVO { get; set; }
         public long? CD_CPF { get; set; }
         public string DS_EMAIL { get; set; }
         public long? ID_USUARIO { get; set; }

@@ -14,7 +14,7 @@ namespace fentera.entity
         public DateTime? DT_INCL { get; set; }
         public long? ID_NIVEL { get; set; }
         public string DS_NIVEL { get; set; }
-        public bool? FL_ATIVO { get; set; }
+        public int? FL_ATIVO { get; set; }
         public bool? FL_LIBERADO { get; set; }
         public long? ID_ALUNO { get; set; }
         public DateTime? DH_AUDIO_ALUNO { get; set; }

@@ -1,0 +1,2 @@
+-- The school site's MySQL tables as dbsite.cs reads them (the site's, not this project's); loaded
+-- into the database fentera_site by db/setup.sh.
