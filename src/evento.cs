@@ -213,7 +213,7 @@ namespace fentera.negocio
                     if (dt_fim == null)
                         dt_fim = DateTime.MaxValue;
                     else
-                        dt_fim = dt_fim.Value.AddHours(11).AddMinutes(59).AddSeconds(59);
+                        dt_fim = dt_fim.Value.AddHours(23).AddMinutes(59).AddSeconds(59);
 
                     DB.ParameterAdd("TB_EVENTO.DT_EVENTO1", dt_ini);
                     DB.ParameterAdd("TB_EVENTO.DT_EVENTO2", dt_fim);

@@ -25,5 +25,93 @@ namespace fentera.Tests
             Assert.Contains(a.selectlistCurso(), s => s.value == turma.ToString());
             Assert.Contains(a.selectlistSituacao(), s => s.value == "1");
         }
+
+        private static long?[] ids(WISELista<tb_aluno> lista)
+        {
+            return lista.list.Select(x => x.ID_ALUNO).ToArray();
+        }
+
+        [Fact]
+        public void listar_searches_and_pages_students_and_gets_one_with_its_class()
+        {
+            long idioma = Banco.novoId(), nivel = Banco.novoId(), turma = Banco.novoId(), a1 = Banco.novoId(), a2 = Banco.novoId();
+            string nome = "Aluno " + a1;
+            Banco.sql("INSERT INTO TB_ACCESS_IDIOMAS (CODIGO, IDIOMA) VALUES (" + idioma + ", 'Idioma " + idioma + "')");
+            Banco.sql("INSERT INTO TB_ACCESS_NIVEIS (CODIGO, NIVEL, IDIOMA) VALUES (" + nivel + ", 'Nível " + nivel + "', " + idioma + ")");
+            Banco.sql("INSERT INTO TB_ACCESS_TURMAS (CODIGO, DESCRICAO, NIVEL, PEC, STATUS) VALUES (" + turma + ", 'Turma " + turma + "', " + nivel + ", 'PEC', 'N')");
+            Banco.sql("INSERT INTO TB_ALUNO (ID_ALUNO, DS_NOME, ID_SITUACAO, ACCESS_TURMA) VALUES (" + a1 + ", '" + nome + " B', 1, " + turma + "), (" + a2 + ", '" + nome + " A', 2, NULL)");
+            Banco.sql("INSERT INTO TB_ALUNO_TURMA (ID_ALUNO, ACCESS_TURMA) VALUES (" + a1 + ", " + turma + ")");
+
+            aluno a = new aluno();
+            WISELista<tb_aluno> lista = a.listar(new WISEPaginacao() { primeiro = 1 }, null, new tb_aluno() { DS_NOME = nome });
+            Assert.Equal(new long?[] { a2, a1 }, ids(lista));
+            Assert.Equal(new[] { 1, 2, 2, 2 }, new[] { lista.paginacao.primeiro, lista.paginacao.ultimo, lista.paginacao.quantidade, lista.paginacao.total });
+
+            tb_aluno um = a.listar(a1);
+            Assert.Equal(nome + " B", um.DS_NOME);
+            Assert.Equal("ATIVO", um.DS_SITUACAO);
+            Assert.Equal(new[] { "Turma " + turma, "Nível " + nivel, "Idioma " + idioma }, new[] { um.DESCRICAO_TURMA, um.DESCRICAO_NIVEL, um.DESCRICAO_IDIOMA });
+            Assert.True(um.FL_ATIVO_TURMA);
+            Assert.Null(a.listar(Banco.novoId()));
+        }
+
+        [Fact]
+        public void listar_orders_by_an_offered_option_only_and_pages_from_the_row_asked()
+        {
+            long a1 = Banco.novoId(), a2 = Banco.novoId(), a3 = Banco.novoId();
+            string nome = "Aluno " + a1;
+            Banco.sql("INSERT INTO TB_ALUNO (ID_ALUNO, DS_NOME) VALUES (" + a1 + ", '" + nome + " A'), (" + a2 + ", '" + nome + " B'), (" + a3 + ", '" + nome + " C')");
+
+            aluno a = new aluno();
+            WISELista<tb_aluno> pagina = a.listar(new WISEPaginacao() { primeiro = 2 }, new WISEFiltro() { ordenacao = "DS_NOME desc" }, new tb_aluno() { DS_NOME = nome });
+            Assert.Equal(new long?[] { a2, a1 }, ids(pagina));
+            Assert.Equal(new[] { 2, 3, 2, 3 }, new[] { pagina.paginacao.primeiro, pagina.paginacao.ultimo, pagina.paginacao.quantidade, pagina.paginacao.total });
+
+            // An ordering not offered by selectlistOrdenacao falls back to name ascending.
+            Assert.Equal(new long?[] { a1, a2, a3 }, ids(a.listar(null, new WISEFiltro() { ordenacao = "ID_ALUNO desc" }, new tb_aluno() { DS_NOME = nome })));
+        }
+
+        [Fact]
+        public void listar_narrows_by_enrolment_codes_class_situation_and_birthday()
+        {
+            long turma = Banco.novoId(), a1 = Banco.novoId(), a2 = Banco.novoId(), a3 = Banco.novoId();
+            string nome = "Aluno " + a1;
+            Banco.sql("INSERT INTO TB_ALUNO (ID_ALUNO, DS_NOME, CD_MATRICULA, ID_USUARIO, ACCESS_TURMA, DATANASCIMENTO) VALUES "
+                + "(" + a1 + ", '" + nome + " A', 'M" + a1 + "', 5, " + turma + ", '2010-03-15'), "
+                + "(" + a2 + ", '" + nome + " B', 'M" + a2 + "', NULL, NULL, '2011-12-02'), "
+                + "(" + a3 + ", '" + nome + " C', 'M" + a3 + "', 6, NULL, '2012-03-20')");
+
+            aluno a = new aluno();
+            Assert.Equal(new long?[] { a1, a2 }, ids(a.listar(null, null, new tb_aluno() { CD_MATRICULA = "M" + a1 + ";;M" + a2 })));
+            Assert.Equal(new long?[] { a1 }, ids(a.listar(null, null, new tb_aluno() { DS_NOME = nome, ACCESS_TURMA = turma })));
+            // Situation 1 is every student with a user and 3 every student without one.
+            Assert.Equal(new long?[] { a1, a3 }, ids(a.listar(null, null, new tb_aluno() { DS_NOME = nome, ID_SITUACAO = 1 })));
+            Assert.Equal(new long?[] { a2 }, ids(a.listar(null, null, new tb_aluno() { DS_NOME = nome, ID_SITUACAO = 3 })));
+            Assert.Equal(new long?[] { a1 }, ids(a.listar(null, null, new tb_aluno() { DS_NOME = nome, dia1 = 10, mes1 = 3, dia2 = 16, mes2 = 3 })));
+        }
+
+        [Fact]
+        public void getUpdates_lists_each_notification_then_its_sent_and_received_messages()
+        {
+            long aluno = Banco.novoId(), outro = Banco.novoId(), n1 = Banco.novoId(), n2 = Banco.novoId(), m1 = Banco.novoId(), m2 = Banco.novoId(), m3 = Banco.novoId();
+            Banco.sql("INSERT INTO TB_NOTIFICA_ALUNO (ID_NOTIFICACAO, ID_ALUNO) VALUES (" + n1 + ", " + aluno + "), (" + n2 + ", " + aluno + "), (" + n1 + ", " + outro + ")");
+            Banco.sql("INSERT INTO TB_NOTIFICA_MSG (ID_MENSAGEM, ID_NOTIFICACAO, ID_ALUNO, FL_USUARIO) VALUES ("
+                + m1 + ", " + n1 + ", " + aluno + ", 1), (" + m2 + ", " + n1 + ", " + aluno + ", 0), (" + m3 + ", " + n1 + ", " + outro + ", 1)");
+
+            Assert.Equal(new[] { "N" + n1, "N" + n1 + "_S" + m1, "N" + n1 + "_R" + m2, "N" + n2 }, new aluno().getUpdates(aluno));
+        }
+
+        [Fact]
+        public void listarTurmas_gives_a_students_active_classes()
+        {
+            long aluno = Banco.novoId(), ativa = Banco.novoId(), encerrada = Banco.novoId(), professor = Banco.novoId();
+            Banco.sql("INSERT INTO TB_ACCESS_TURMAS (CODIGO, DESCRICAO, PEC, STATUS, ID_PROFESSOR) VALUES (" + ativa + ", 'Turma " + ativa + "', 'PEC', 'N', " + professor + "), (" + encerrada + ", 'Turma " + encerrada + "', 'PEC', 'S', " + professor + ")");
+            Banco.sql("INSERT INTO TB_ALUNO_TURMA (ID_ALUNO, ACCESS_TURMA) VALUES (" + aluno + ", " + ativa + "), (" + aluno + ", " + encerrada + ")");
+
+            tb_turma t = Assert.Single(new aluno().listarTurmas(aluno));
+            Assert.Equal(ativa, t.CODIGO);
+            Assert.Equal("Turma " + ativa, t.DESCRICAO);
+            Assert.Equal(professor, t.ID_PROFESSOR);
+        }
     }
 }
