@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using fentera.entity;
 using fentera.negocio;
@@ -112,6 +113,40 @@ namespace fentera.Tests
             Assert.Equal(ativa, t.CODIGO);
             Assert.Equal("Turma " + ativa, t.DESCRICAO);
             Assert.Equal(professor, t.ID_PROFESSOR);
+        }
+    
+
+        [Fact]
+        public void the_app_logs_a_student_in_on_its_device()
+        {
+            long aluno = Banco.novoId(), usuario = Banco.novoId(), dispositivo = Banco.novoId();
+            Banco.sql("INSERT INTO TB_SEG_USUARIO (ID_USUARIO, ID_DOMINIO, DS_NOME, CD_LOGIN, ID_SITUACAO) VALUES (" + usuario + ", 1, 'U', 'u" + usuario + "', 1)");
+            Banco.sql("INSERT INTO TB_ALUNO (ID_ALUNO, DS_NOME, ID_USUARIO) VALUES (" + aluno + ", 'Aluno " + aluno + "', " + usuario + ")");
+            Banco.sql("INSERT INTO TB_DISPOSITIVO (ID_DISPOSITIVO, DEV_UUID) VALUES (" + dispositivo + ", 'x')");
+            aluno a = new aluno();
+            a.setsessao(seg_sessaoTests.admin());
+
+            Assert.Equal(aluno, a.login(usuario, dispositivo, DateTime.Now).ID_ALUNO);
+            Assert.Equal(dispositivo, Convert.ToInt64(Banco.sql("SELECT ID_DISPOSITIVO FROM TB_ALUNO WHERE ID_ALUNO = " + aluno).Rows[0][0]));
+            Assert.Null(a.login(Banco.novoId(), dispositivo, DateTime.Now));
+        }
+
+        [Fact]
+        public void registering_with_the_site_password_gives_a_login_and_update_lingua_changes_the_language()
+        {
+            long aluno = Banco.novoId(), outro = Banco.novoId();
+            Banco.sql("INSERT INTO TB_ALUNO (ID_ALUNO, DS_NOME, DS_SENHA_MD5) VALUES (" + aluno + ", 'Aluno', MD5('site')), (" + outro + ", 'Outro', MD5('site'))");
+            aluno a = new aluno();
+            a.setsessao(seg_sessaoTests.admin());
+
+            Assert.Null(a.register_aluno((int)aluno, "errada", "a" + aluno + "@x", "app", 0));
+            Assert.Equal(aluno, a.register_aluno((int)aluno, "site", "a" + aluno + "@x", "app", 0).ID_ALUNO);
+            Assert.Equal(aluno, a.login(new seg_sessao().login("a" + aluno + "@x", "app", "127.0.0.1", 1, 0, 0).ID_USUARIO.Value, 0, DateTime.Now).ID_ALUNO);
+
+            Assert.Equal("o" + outro + "@x", a.register((int)outro, "site", "o" + outro + "@x", "app", 0, "en").DS_EMAIL);
+            Assert.Equal("en", Banco.sql("SELECT DS_LINGUA FROM TB_ALUNO WHERE ID_ALUNO = " + outro).Rows[0][0]);
+            a.update_lingua(outro, "pt");
+            Assert.Equal("pt", Banco.sql("SELECT DS_LINGUA FROM TB_ALUNO WHERE ID_ALUNO = " + outro).Rows[0][0]);
         }
     }
 }

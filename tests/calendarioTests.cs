@@ -100,5 +100,26 @@ namespace fentera.Tests
             Assert.All(dias, d => Assert.Equal(new long[] { 3, 2085, cgm, 1 }, new long[] { d.mes, d.ano, d.id_aluno, d.event_tipo }));
             Assert.Equal("Aula 20", dias[2].descr);
         }
+    
+
+        [Fact]
+        public void salvar_inserts_an_event_on_its_day_then_changes_it()
+        {
+            calendario c = new calendario();
+            c.setsessao(seg_sessaoTests.admin());
+            long aluno = Banco.novoId();
+            long id = c.salvar(new tb_calendario() { DT_EVENTO_TEXT = "09/03/2031", DS_EVENTO = "prova", ID_SITUACAO = 1, CD_TIPO = 1, ID_ALUNO = aluno });
+
+            tb_calendario salvo = c.listar(id);
+            Assert.Equal(new DateTime(2031, 3, 9), salvo.DT_EVENTO);
+            Assert.Equal(new long?[] { 9, 3, 2031 }, new[] { salvo.NR_DIA, salvo.NR_MES, salvo.NR_ANO });
+            Assert.Equal("PROVA", salvo.DS_EVENTO);
+            Assert.Equal(aluno, salvo.ID_ALUNO);
+
+            c.salvar(new tb_calendario() { ID_CALENDARIO = id, DS_EVENTO = "feriado", ID_SITUACAO = 2, CD_TIPO = 1 });
+            salvo = c.listar(id);
+            Assert.Equal("FERIADO", salvo.DS_EVENTO);
+            Assert.Equal(2, salvo.ID_SITUACAO);
+        }
     }
 }

@@ -29,5 +29,23 @@ namespace fentera.Tests
             Assert.Equal(8.5, b1.MEDIAFINALF);
             Assert.Equal(new[] { 1, 2, 2, 2 }, new[] { lista.paginacao.primeiro, lista.paginacao.ultimo, lista.paginacao.quantidade, lista.paginacao.total });
         }
+    
+
+        [Fact]
+        public void the_app_pages_a_students_grades_and_lists_them_all()
+        {
+            long aluno = Banco.novoId();
+            for (int i = 1; i <= 11; i++)
+            {
+                Banco.sql("INSERT INTO cdb_boletim (CGM, TURMA, BIMESTRE, MEDIAFINALF, DATA) VALUES (" + aluno + ", 7, " + i + ", " + i + ", '2030-01-" + i.ToString("D2") + "')");
+            }
+            nota_aluno n = new nota_aluno();
+
+            var pagina0 = n.listar_aluno_nota(aluno, 0);
+            Assert.Equal(10, pagina0.Count);
+            Assert.Equal(11L, pagina0[0].BIMESTRE);
+            Assert.Equal(1L, n.listar_aluno_nota(aluno, 1).Single().BIMESTRE);
+            Assert.Equal(11, n.listar_nota(aluno).Count);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using fentera.entity;
 using fentera.negocio;
@@ -53,6 +54,23 @@ namespace fentera.Tests
             Assert.Equal(new long?[] { p1, p2 }, ids(n.listar(null, null, new tb_professor() { CD_MATRICULA = "P" + p1 + ";;P" + p2 })));
             Assert.Equal(new long?[] { p1, p3 }, ids(n.listar(null, null, new tb_professor() { DS_NOME = nome, ID_SITUACAO = 1 })));
             Assert.Equal(new long?[] { p3, p2, p1 }, ids(n.listar(null, new WISEFiltro() { ordenacao = "DS_NOME desc" }, new tb_professor() { DS_NOME = nome })));
+        }
+    
+
+        [Fact]
+        public void registrar_gives_a_teacher_a_login_and_salvar_changes_the_coordinator_flag()
+        {
+            long id = Banco.novoId();
+            Banco.sql("INSERT INTO TB_PROFESSOR (ID_PROFESSOR, DS_NOME, DS_EMAIL, ID_SITUACAO) VALUES (" + id + ", 'Prof " + id + "', 'p" + id + "@x', 1)");
+            professor p = new professor();
+            p.setsessao(seg_sessaoTests.admin());
+
+            long usuario = p.registrar((int)id);
+            Assert.Equal(usuario, p.listar(id).ID_USUARIO);
+            Assert.Equal(usuario, new seg_sessao().login("p" + id + "@x", "1234", "127.0.0.1", 1, 0, 0).ID_USUARIO);
+
+            p.salvar(new tb_professor() { ID_PROFESSOR = id, FL_COORDENADOR = true });
+            Assert.True(p.listar(id).FL_COORDENADOR);
         }
     }
 }
