@@ -84,8 +84,7 @@ namespace fentera.negocio
         }
 
         /// <summary>
-        /// Reads the same view and sum as obtem_qtd_pendentes_mytext, but checks only for a row,
-        /// not for DBNull.
+        /// Reads the same view and sum as obtem_qtd_pendentes_mytext.
         /// </summary>
         public long obtem_qtd_pendentes_recording(long id_professor)
         {
@@ -97,7 +96,7 @@ namespace fentera.negocio
 
                 DataTable tbResultado = DB.ExecuteQuery(sql);
 
-                if (tbResultado.Rows.Count > 0)
+                if (tbResultado.Rows.Count > 0 && tbResultado.Rows[0]["QTDE"] != DBNull.Value)
                 {
                     return Int64.Parse(FormataDados.getDBInt64(tbResultado.Rows[0], "QTDE").ToString());
                 }
