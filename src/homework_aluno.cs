@@ -15,7 +15,7 @@ namespace fentera.negocio
             DB.ParameterClear();
             DB.ParameterAdd("P_ID_PASSAPORTE", id_passaporte);
             DB.ParameterAdd("P_ID_ALUNO", homework_aluno.ID_ALUNO);
-            DB.ParameterAdd("ID_MEMO_HOMEWORK", homework_aluno.ID_MEMO_HOMEWORK);
+            DB.ParameterAdd("P_ID_MEMO_HOMEWORK", homework_aluno.ID_MEMO_HOMEWORK);
             return ExecuteProcedure(procedure);
         }
 

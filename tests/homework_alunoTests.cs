@@ -101,5 +101,44 @@ namespace fentera.Tests
             Assert.Equal("Resposta", lista[0].DS_MSG);
             Assert.Equal("Aluno " + aluno, lista[0].NM_ALUNO);
         }
+    
+
+        [Fact]
+        public void releases_reach_the_class_its_students_and_one_student_and_the_summary_counts_them()
+        {
+            long n = nivel(), t = turma(n), aluno = Banco.novoId(), outro = Banco.novoId();
+            Banco.sql("INSERT INTO TB_ALUNO (ID_ALUNO, DS_NOME, ACCESS_TURMA) VALUES (" + aluno + ", 'A', " + t + "), (" + outro + ", 'B', " + t + ")");
+            Banco.sql("INSERT INTO TB_ALUNO_TURMA (ID_ALUNO, ACCESS_TURMA) VALUES (" + aluno + ", " + t + "), (" + outro + ", " + t + ")");
+            long h1 = homework("Um", n), h2 = homework("Dois", n), h3 = homework("Tres", n);
+            long txt = Banco.novoId();
+            Banco.sql("INSERT INTO TB_MEMO_TEXTOS (ID_MEMO_TEXTO, DS_TITULO, ID_NIVEL) VALUES (" + txt + ", 'Texto', " + n + ")");
+            homework_aluno h = new homework_aluno();
+            h.setsessao(seg_sessaoTests.admin());
+
+            h.liberar_homework_turma(h1, t);
+            h.liberar_aluno(new tb_homework_aluno() { ID_ALUNO = aluno, ID_MEMO_HOMEWORK = h2 });
+            h.liberar_homework_aluno(new tb_homework_aluno() { ID_ALUNO = outro, ID_MEMO_HOMEWORK = h2 });
+            h.liberar_homework_aluno_exercicio(h3, 5, aluno);
+            h.liberar_turma(txt, t);
+
+            Assert.True(h.listar_liberacao(t).list.Single(x => x.ID_MEMO_HOMEWORK == h1).FL_LIBERADO);
+            Assert.False(h.listar_liberacao(t).list.Single(x => x.ID_MEMO_HOMEWORK == h2).FL_LIBERADO);
+            tb_memoclass_aluno_resumo resumo = h.buscar_resumo_aluno(aluno, t);
+            Assert.Equal(new int?[] { 2, 1, 1 }, new[] { resumo.QTD_CHECKPOINT_TOTAL, resumo.QTD_EXERCICIO_TOTAL, resumo.QTD_TEXTO_TOTAL });
+            Assert.Equal(2, h.buscar_resumo_aluno(outro, t).QTD_CHECKPOINT_TOTAL);
+        }
+
+        [Fact]
+        public void enviar_mensagem_adds_the_teachers_message_to_the_homework_thread()
+        {
+            long n = nivel(), t = turma(n), aluno = Banco.novoId(), h1 = homework("Um", n);
+            Banco.sql("INSERT INTO TB_MEMO_HOMEWORK_ALUNO (ID_MEMO_HOMEWORK, ID_ALUNO, ID_TURMA) VALUES (" + h1 + ", " + aluno + ", " + t + ")");
+            homework_aluno h = new homework_aluno();
+            h.setsessao(seg_sessaoTests.admin());
+
+            h.enviar_mensagem(new tb_homework_mensagem() { ID_ALUNO = aluno, ID_MEMO_HOMEWORK = h1, DS_MSG = "Olá", ID_SITUACAO = 2 });
+            h.enviar_mensagem(new tb_homework_mensagem() { ID_ALUNO = aluno, ID_MEMO_HOMEWORK = h1, DS_MSG = "De novo", ID_SITUACAO = 2 });
+            Assert.Equal(new[] { "De novo", "Olá" }, h.obtem_lista_mensagens_homework(aluno, h1, t).Select(x => x.DS_MSG));
+        }
     }
 }

@@ -81,5 +81,19 @@ namespace fentera.Tests
             Assert.Equal(new long?[] { ativo, inativo }, r.listar(null, null, new tb_recording() { DS_TITULO = titulo, DS_NIVEL = "Nível " + n }).list.Select(x => x.ID_MEMO_RECORDING));
             Assert.Equal(new long?[] { ativo }, r.listar(null, null, new tb_recording() { DS_TITULO = titulo, DS_NIVEL = "Nível " + n, FL_ATIVO = 1 }).list.Select(x => x.ID_MEMO_RECORDING));
         }
+    
+
+        [Fact]
+        public void salvar_inserts_then_changes_a_recording()
+        {
+            recording r = new recording();
+            r.setsessao(seg_sessaoTests.admin());
+            long n = nivel();
+            long id = r.salvar(new tb_recording() { ID_NIVEL = n, DS_TITULO = "Gravação", DS_AUDIO = "a.mp3", ID_SITUACAO = 1 });
+            Assert.Equal("a.mp3", r.listar(id).DS_AUDIO);
+
+            r.salvar(new tb_recording() { ID_MEMO_RECORDING = id, ID_NIVEL = n, DS_TITULO = "Gravação", DS_AUDIO = "b.mp3", ID_SITUACAO = 1 });
+            Assert.Equal("b.mp3", r.listar(id).DS_AUDIO);
+        }
     }
 }

@@ -88,5 +88,28 @@ namespace fentera.Tests
             Assert.Equal(new long?[] { resposta, pergunta }, lista.Select(x => x.ID_MSG));
             Assert.Equal(new bool?[] { true, false }, lista.Select(x => x.FL_DIR));
         }
+    
+
+        [Fact]
+        public void releases_reach_the_class_and_a_student_and_the_teachers_message_joins_the_thread()
+        {
+            long n = nivel(), turma = Banco.novoId(), aluno = Banco.novoId(), novo = Banco.novoId();
+            Banco.sql("INSERT INTO TB_ACCESS_TURMAS (CODIGO, DESCRICAO, NIVEL) VALUES (" + turma + ", 'T', " + n + ")");
+            Banco.sql("INSERT INTO TB_ALUNO (ID_ALUNO, DS_NOME, ACCESS_TURMA) VALUES (" + aluno + ", 'A', " + turma + "), (" + novo + ", 'B', " + turma + ")");
+            Banco.sql("INSERT INTO TB_ALUNO_TURMA (ID_ALUNO, ACCESS_TURMA) VALUES (" + aluno + ", " + turma + ")");
+            long g1 = gravacao("Um", n), g2 = gravacao("Dois", n);
+            recording_aluno r = new recording_aluno();
+            r.setsessao(seg_sessaoTests.admin());
+
+            r.liberar_recording_turma(g1, turma);
+            r.liberar_recording_aluno(new tb_recording_aluno() { ID_ALUNO = novo, ID_MEMO_RECORDING = g2 });
+            Assert.True(r.listar_recording_liberacao(turma).list.Single(x => x.ID_MEMO_RECORDING == g1).FL_LIBERADO);
+            Assert.Equal(new long?[] { g1 }, r.listar_recording_correcao(aluno, turma, "").list.Select(x => x.ID_MEMO_RECORDING));
+            Assert.Equal(new long?[] { g2 }, r.listar_recording_correcao(novo, turma, "").list.Select(x => x.ID_MEMO_RECORDING));
+
+            r.enviar_mensagem(new tb_recording_mensagem() { ID_ALUNO = aluno, ID_MEMO_RECORDING = g1, DS_MSG = "Boa", ID_SITUACAO = 3 });
+            Assert.Equal("Boa", r.obtem_lista_mensagens_recording(aluno, g1, turma).Single().DS_MSG);
+            Assert.Equal(3L, r.obtem_recording_corrigir(aluno, g1, turma).ID_SITUACAO);
+        }
     }
 }

@@ -85,5 +85,41 @@ namespace fentera.Tests
             Assert.Equal(new long?[] { ativo, inativo }, t.listar(null, null, new tb_mytext() { DS_TITULO = titulo, DS_NIVEL = "Nível " + n }).list.Select(x => x.ID_MEMO_TEXTO));
             Assert.Equal(new long?[] { ativo }, t.listar(null, null, new tb_mytext() { DS_TITULO = titulo, DS_NIVEL = "Nível " + n, FL_ATIVO = 1 }).list.Select(x => x.ID_MEMO_TEXTO));
         }
+    
+
+        [Fact]
+        public void salvar_inserts_then_changes_a_text()
+        {
+            texto t = new texto();
+            t.setsessao(seg_sessaoTests.admin());
+            long n = nivel();
+            long id = t.salvar(new tb_mytext() { ID_NIVEL = n, DS_TITULO = "Texto", DS_INTRO = "Intro", ID_SITUACAO = 1 });
+            Assert.Equal("Texto", t.listar(id).DS_TITULO);
+
+            t.salvar(new tb_mytext() { ID_MEMO_TEXTO = id, ID_NIVEL = n, DS_TITULO = "Mudado", DS_INTRO = "Intro", ID_SITUACAO = 1 });
+            Assert.Equal("Mudado", t.listar(id).DS_TITULO);
+        }
+
+        [Fact]
+        public void the_app_pages_a_students_texts_with_what_is_done_and_what_is_new()
+        {
+            long turma = Banco.novoId(), aluno = Banco.novoId();
+            Banco.sql("INSERT INTO TB_ALUNO_TURMA (ID_ALUNO, ACCESS_TURMA) VALUES (" + aluno + ", " + turma + ")");
+            for (int i = 0; i < 11; i++)
+            {
+                Banco.sql("INSERT INTO TB_MEMO_TEXTOS_ALUNO (ID_MEMO_TEXTO, ID_ALUNO, ID_TURMA, ID_SITUACAO, DT_INCL) VALUES ("
+                    + texto("T", nivel()) + ", " + aluno + ", " + turma + ", " + (i < 2 ? 3 : 1) + ", NOW() - INTERVAL 1 MINUTE)");
+            }
+            texto t = new texto();
+
+            Assert.Equal(10, t.listar_my_text(aluno, 1, (int)turma).Count);
+            Assert.Single(t.listar_my_text(aluno, 2, (int)turma));
+            MemoClassPercent feito = t.memo_class_percent(aluno, (int)turma);
+            Assert.Equal(new int?[] { 2, 11, 18 }, new[] { feito.QTD_FEITO, feito.QTD_TOTAL, feito.NR_PERCENTUAL });
+
+            Assert.Equal(11, t.memo_class_badge(aluno, (int)turma).QTD_TEXTO);
+            t.salvar_last_fetched_date(aluno, (int)turma, 1);
+            Assert.Equal(0, t.memo_class_badge(aluno, (int)turma).QTD_TEXTO);
+        }
     }
 }

@@ -122,5 +122,47 @@ namespace fentera.Tests
             Assert.Equal(new long?[] { resposta, pergunta }, lista.Select(x => x.ID_MSG));
             Assert.Equal(new bool?[] { true, false }, lista.Select(x => x.FL_DIR));
         }
+    
+
+        [Fact]
+        public void liberar_turma_and_liberar_aluno_release_a_text_to_the_class_and_to_a_student()
+        {
+            long n = nivel(), turma = Banco.novoId(), aluno = Banco.novoId(), novo = Banco.novoId();
+            Banco.sql("INSERT INTO TB_ACCESS_TURMAS (CODIGO, DESCRICAO, NIVEL) VALUES (" + turma + ", 'T', " + n + ")");
+            Banco.sql("INSERT INTO TB_ALUNO (ID_ALUNO, DS_NOME, ACCESS_TURMA) VALUES (" + aluno + ", 'A', " + turma + "), (" + novo + ", 'B', " + turma + ")");
+            Banco.sql("INSERT INTO TB_ALUNO_TURMA (ID_ALUNO, ACCESS_TURMA) VALUES (" + aluno + ", " + turma + ")");
+            long t1 = texto("Um", n), t2 = texto("Dois", n);
+            texto_aluno ta = new texto_aluno();
+            ta.setsessao(seg_sessaoTests.admin());
+
+            ta.liberar_turma(t1, turma);
+            Assert.True(ta.listar_liberacao(turma).list.Single(x => x.ID_MEMO_TEXTO == t1).FL_LIBERADO);
+            Assert.Equal(new long?[] { t1 }, ta.listar_correcao(aluno, turma, "").list.Select(x => x.ID_MEMO_TEXTO));
+
+            ta.liberar_aluno(new tb_mytext_aluno() { ID_ALUNO = novo, ID_MEMO_TEXTO = t2 });
+            Assert.Equal(new long?[] { t2 }, ta.listar_correcao(novo, turma, "").list.Select(x => x.ID_MEMO_TEXTO));
+        }
+
+        [Fact]
+        public void the_teacher_takes_corrects_sends_and_finishes_a_text_and_the_student_sees_it()
+        {
+            long turma = Banco.novoId(), aluno = Banco.novoId(), t = texto("Redação", nivel());
+            Banco.sql("INSERT INTO TB_MEMO_TEXTOS_ALUNO (ID_MEMO_TEXTO, ID_ALUNO, ID_TURMA, DT_INCL) VALUES (" + t + ", " + aluno + ", " + turma + ", NOW())");
+            long pergunta = mensagem(t, aluno, turma, 1, 0, ", ID_SITUACAO", ", 1");
+            texto_aluno ta = new texto_aluno();
+            ta.setsessao(seg_sessaoTests.admin());
+
+            ta.capturar(aluno, t);
+            long correcao = ta.salvar_texto_corrigido(new tb_mytext_mensagem() { ID_ALUNO = aluno, ID_MEMO_TEXTO = t, DS_MSG = "Rascunho", NT_S = 7 });
+            ta.enviar_texto_corrigido(new tb_mytext_mensagem() { ID_MSG = correcao, ID_ALUNO = aluno, ID_MEMO_TEXTO = t, DS_MSG = "Corrigido", NT_S = 8 });
+            Assert.Equal(1L, new texto().listar_my_text(aluno, 1, (int)turma).Single().ID_SITUACAO);
+
+            ta.finalizar_texto_mensagem(new tb_mytext_mensagem() { ID_ALUNO = aluno, ID_MEMO_TEXTO = t, DS_MSG = "Fim", NT_TT = 9 });
+            Assert.Equal(3L, new texto().listar_my_text(aluno, 1, (int)turma).Single().ID_SITUACAO);
+            var conversa = ta.obtem_lista_mensagens_texto(aluno, t, turma);
+            Assert.Equal(new[] { "Fim", "Corrigido", "Msg " + pergunta }, conversa.Select(x => x.DS_MSG));
+            Assert.Equal(8, conversa[1].NT_S);
+            Assert.Equal(2L, conversa[2].ID_SITUACAO);
+        }
     }
 }

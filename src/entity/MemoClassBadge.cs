@@ -5,5 +5,8 @@ namespace fentera.entity
     [Serializable]
     public class MemoClassBadge : entidade<MemoClassBadge>
     {
+        public int? QTD_TEXTO { get; set; }
+        public int? QTD_RECORDING { get; set; }
+        public int? QTD_HOMEWORK { get; set; }
     }
 }
