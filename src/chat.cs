@@ -130,10 +130,10 @@ namespace fentera.negocio
             //limpa a lista de parametros
             DB.ParameterClear();
             //seta os parametros
-            DB.ParameterAdd("situacao", model.ID_PROFESSOR);
+            DB.ParameterAdd("id_professor", model.ID_PROFESSOR);
             DB.ParameterAdd("id_aluno", model.ID_ALUNO);
-            DB.ParameterAdd("id_aluno", model.ID_TURMA);
-            DB.ParameterAdd("situacao", model.IS_GROUP);
+            DB.ParameterAdd("id_turma", model.ID_TURMA);
+            DB.ParameterAdd("is_group", model.IS_GROUP);
 
             var dt = ExecuteProc(strProc);
             return Convert.ToString(dt.Rows[0]["CHANNEL_NOME"]);

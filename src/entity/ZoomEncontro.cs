@@ -21,8 +21,8 @@ namespace fentera.entity
         public int recurrence_tipo { get; set; }
         public int duracao { get; set; }
         // Table-valued parameters of PCK_POR_ENCONTRO.ENCONTRO_SALVAR (AddWithValue sends a DataTable as Structured).
-        public DataTable ut_encontro { get; set; }
-        public DataTable ut_turma { get; set; }
+        public string ut_encontro { get; set; }
+        public string ut_turma { get; set; }
         public long id_encontro { get; set; }
         public long id_professor { get; set; }
         public long id_criar { get; set; }
