@@ -21,10 +21,7 @@ namespace fentera.negocio
         //Classe de acesso ao dbsite
 
         protected MySqlConnection DB_MYSQL;
-        protected string mysql_connString = "Server=203.0.113.10;Database=example_db;" +
-                                            "Uid=example_user;Pwd=<password>;" +
-                                            "persistsecurityinfo=True;port=3306; convert zero datetime=True; " +
-                                            "SslMode=Preferred";
+        protected string mysql_connString = System.Configuration.ConfigurationManager.ConnectionStrings["DBSITE"].ConnectionString;
 
 
         /// <summary>

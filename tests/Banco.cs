@@ -1,6 +1,8 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Threading;
+using MySql.Data.MySqlClient;
 using ralvelin.com.conexao;
 using Xunit;
 
@@ -9,7 +11,7 @@ using Xunit;
 namespace fentera.Tests
 {
     /// <summary>
-    /// Plain SQL on the portal database, for the rows a test makes, and ids no other test uses.
+    /// Plain SQL on the portal database and the site's, for the rows a test makes, and ids no other test uses.
     /// </summary>
     internal static class Banco
     {
@@ -23,6 +25,18 @@ namespace fentera.Tests
         public static DataTable sql(string texto)
         {
             return new conection().getconection("FENTERA").ExecuteQuery(texto);
+        }
+
+        /// <summary>
+        /// Plain SQL on the school site's database.
+        /// </summary>
+        public static void site(string texto)
+        {
+            using (MySqlConnection con = new MySqlConnection(ConfigurationManager.ConnectionStrings["DBSITE"].ConnectionString))
+            {
+                con.Open();
+                new MySqlCommand(texto, con).ExecuteNonQuery();
+            }
         }
     }
 }
