@@ -73,5 +73,29 @@ namespace fentera.Tests
             Assert.Equal(new[] { "Nível " + nivel, "Idioma " + idioma }, new[] { t.NIVEL_DESCRICAO, t.IDIOMA_DESCRICAO });
             Assert.Equal(1, lista.paginacao.total);
         }
+    
+
+        [Fact]
+        public void relatorio_turmas_builds_a_pdf_of_the_teachers_classes_and_students()
+        {
+            long professor = Banco.novoId(), t1 = Banco.novoId(), t2 = Banco.novoId(), aluno = Banco.novoId(), texto = Banco.novoId();
+            Banco.sql("INSERT INTO TB_PROFESSOR (ID_PROFESSOR, DS_NOME) VALUES (" + professor + ", 'Professora " + professor + "')");
+            Banco.sql("INSERT INTO TB_ACCESS_TURMAS (CODIGO, DESCRICAO, STATUS, ID_PROFESSOR) VALUES (" + t1 + ", 'Turma " + t1 + "', 'N', " + professor + "), ("
+                + t2 + ", 'Turma " + t2 + "', 'N', " + professor + ")");
+            Banco.sql("INSERT INTO TB_ALUNO (ID_ALUNO, DS_NOME) VALUES (" + aluno + ", 'Aluna " + aluno + "')");
+            Banco.sql("INSERT INTO TB_ALUNO_TURMA (ID_ALUNO, ACCESS_TURMA) VALUES (" + aluno + ", " + t1 + ")");
+            Banco.sql("INSERT INTO TB_MEMO_TEXTOS (ID_MEMO_TEXTO, DS_TITULO) VALUES (" + texto + ", 'Redacao " + texto + "')");
+            Banco.sql("INSERT INTO TB_MEMO_TEXTOS_ALUNO (ID_MEMO_TEXTO, ID_ALUNO, ID_TURMA, ID_SITUACAO) VALUES (" + texto + ", " + aluno + ", " + t1 + ", 3)");
+
+            byte[] pdf = new turma().relatorio_turmas(professor);
+            Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(pdf, 0, 4));
+            iTextSharp.text.pdf.PdfReader leitor = new iTextSharp.text.pdf.PdfReader(pdf);
+            string texto_pdf = string.Concat(Enumerable.Range(1, leitor.NumberOfPages).Select(p => System.Text.Encoding.GetEncoding(1252).GetString(leitor.GetPageContent(p))));
+            foreach (string esperado in new[] { "Professora " + professor, "Turma " + t1, "Turma " + t2, "Aluna " + aluno, "Redacao " + texto, "1 / 1" })
+            {
+                Assert.Contains(esperado, texto_pdf);
+            }
+            Assert.Null(new turma().relatorio_turmas(Banco.novoId()));
+        }
     }
 }
