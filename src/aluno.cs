@@ -428,12 +428,36 @@ namespace fentera.negocio
 
         private long _insert(tb_aluno aluno)
         {
-            return 0;
+            String proc = "PCK_POR_MOBILE.ALUNO_SALVAR_NOVO";
+
+            DB.ParameterClear();
+            DB.ParameterAdd("P_ID_PASSAPORTE", id_passaporte);
+            _parametros(aluno);
+            return ExecuteProcedure(proc);
         }
 
         private long _update(tb_aluno aluno)
         {
-            return 0;
+            String proc = "PCK_POR_MOBILE.ALUNO_SALVAR";
+
+            DB.ParameterClear();
+            DB.ParameterAdd("P_ID_PASSAPORTE", id_passaporte);
+            DB.ParameterAdd("P_ID_ALUNO", aluno.ID_ALUNO);
+            _parametros(aluno);
+            return ExecuteProcedure(proc);
+        }
+
+        private void _parametros(tb_aluno aluno)
+        {
+            DB.ParameterAdd("P_DS_NOME", aluno.DS_NOME);
+            DB.ParameterAdd("P_CD_MATRICULA", aluno.CD_MATRICULA);
+            DB.ParameterAdd("P_CD_CPF", aluno.CD_CPF);
+            DB.ParameterAdd("P_DS_EMAIL", aluno.DS_EMAIL);
+            DB.ParameterAdd("P_ID_USUARIO", aluno.ID_USUARIO);
+            DB.ParameterAdd("P_FL_ATIVO", aluno.FL_ATIVO);
+            DB.ParameterAdd("P_ID_SITUACAO", aluno.ID_SITUACAO);
+            DB.ParameterAdd("P_ACCESS_TURMA", aluno.ACCESS_TURMA);
+            DB.ParameterAdd("P_FL_TIPOMATRICULA", aluno.FL_TIPOMATRICULA);
         }
 
         private DataTable _login(long ID_USUARIO, long ID_DISPOSITIVO, DateTime DT_REF)

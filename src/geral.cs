@@ -59,14 +59,17 @@ namespace fentera.negocio
 
         public fentera.entity.WISEEndereco getCEP(string cd_cep)
         {
-            try
-            {
-                return null;
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            DB.ParameterClear();
+            ralvelin.com.conexao.dbquery query = new ralvelin.com.conexao.dbquery();
+            query.TabelaAdd("TB_CEP");
+            query.Campo_Add("CD_CEP");
+            query.Campo_Add("DS_LOGRADOURO");
+            query.Campo_Add("DS_BAIRRO");
+            query.Campo_Add("DS_CIDADE");
+            query.Campo_Add("CD_UF");
+            DB.ParameterAdd("TB_CEP.CD_CEP", cd_cep);
+            query.filtroAdd("CD_CEP", ralvelin.com.conexao.dbquery.tipoFiltro.IGUAL);
+            return fentera.entity.WISEEndereco.Create(DB.ExecuteQuery(query));
         }
     }
 }

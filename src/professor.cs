@@ -76,9 +76,6 @@ namespace fentera.negocio
       return _registrar(ID);
     }
 
-    /// <summary>
-    /// A null ID_PROFESSOR goes to _insert, which always returns 0 and saves nothing.
-    /// </summary>
     public long salvar(tb_professor professor)
     {
       if (professor.ID_PROFESSOR == null)
@@ -250,7 +247,18 @@ FROM TB_ACCESS_TURMAS A LEFT JOIN TB_ACCESS_NIVEIS  ON (TB_ACCESS_NIVEIS.CODIGO 
 
     public long _insert(tb_professor professor)
     {
-      return 0;
+      string procName = "PCK_POR_MOBILE.PROFESSOR_SALVAR_NOVO";
+      DB.ParameterClear();
+      DB.ParameterAdd("P_ID_PASSAPORTE", this.id_passaporte);
+      DB.ParameterAdd("P_DS_NOME", professor.DS_NOME);
+      DB.ParameterAdd("P_CD_MATRICULA", professor.CD_MATRICULA);
+      DB.ParameterAdd("P_FL_ATIVO", professor.FL_ATIVO);
+      DB.ParameterAdd("P_CD_CPF", professor.CD_CPF);
+      DB.ParameterAdd("P_DS_EMAIL", professor.DS_EMAIL);
+      DB.ParameterAdd("P_ID_USUARIO", professor.ID_USUARIO);
+      DB.ParameterAdd("P_ID_SITUACAO", professor.ID_SITUACAO);
+      DB.ParameterAdd("P_FL_COORDENADOR", professor.FL_COORDENADOR == true ? 1 : 0);
+      return ExecuteProcedure(procName);
     }
 
     public long _update(tb_professor professor)

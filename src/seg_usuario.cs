@@ -11,6 +11,8 @@ namespace fentera.negocio
     [Serializable]
     public class seg_usuario : BaseNegocio, fentera.interfaces.iseg_usuario
     {
+        const string SENHA_RESET = "1234";
+
         public fentera.entity.WISESelect selectlist(fentera.entity.tb_seg_usuario param = null)
         {
             return fentera.entity.SelectValue.CreateList(_query_usuario(null, null, param), "ID_USUARIO", "DS_NOME");
@@ -107,7 +109,7 @@ namespace fentera.negocio
                 {
                     ID_USUARIO = ID_USUARIO,
                     CD_LOGIN = retornaCodigoLoginUsuario(ID_USUARIO),
-                    DS_SENHA = "1234",
+                    DS_SENHA = SENHA_RESET,
                     FL_TROCARSENHA = true
                 }
             );
@@ -116,6 +118,13 @@ namespace fentera.negocio
 
         public bool enviarsenha(long ID_USUARIO, long tipoenvio)
         {
+            resetarsenha(ID_USUARIO);
+            System.Net.Mail.MailMessage mensagem = new System.Net.Mail.MailMessage() { Subject = "Nova senha", Body = "Sua nova senha: " + SENHA_RESET };
+            mensagem.To.Add(listar(ID_USUARIO).DS_EMAIL);
+            // The delivery method and pickup folder of system.net/mailSettings are set here too, as
+            // Mono's SmtpClient reads only the network settings.
+            System.Net.Configuration.SmtpSection smtp = (System.Net.Configuration.SmtpSection)System.Configuration.ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+            new System.Net.Mail.SmtpClient() { DeliveryMethod = smtp.DeliveryMethod, PickupDirectoryLocation = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation }.Send(mensagem);
             return true;
         }
 

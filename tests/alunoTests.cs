@@ -148,5 +148,20 @@ namespace fentera.Tests
             a.update_lingua(outro, "pt");
             Assert.Equal("pt", Banco.sql("SELECT DS_LINGUA FROM TB_ALUNO WHERE ID_ALUNO = " + outro).Rows[0][0]);
         }
+    
+
+        [Fact]
+        public void salvar_inserts_then_changes_a_student()
+        {
+            aluno a = new aluno();
+            a.setsessao(seg_sessaoTests.admin());
+            string nome = "Novo " + Banco.novoId();
+            long id = a.salvar(new tb_aluno() { DS_NOME = nome, CD_MATRICULA = "M1", ID_SITUACAO = 1, FL_TIPOMATRICULA = 1 });
+            Assert.Equal(nome, a.listar(id).DS_NOME);
+
+            Assert.Equal(id, a.salvar(new tb_aluno() { ID_ALUNO = id, DS_NOME = nome + " mudado", CD_MATRICULA = "M2", ID_SITUACAO = 3 }));
+            tb_aluno salvo = a.listar(id);
+            Assert.Equal(new object[] { nome + " mudado", "M2", 3L }, new object[] { salvo.DS_NOME, salvo.CD_MATRICULA, salvo.ID_SITUACAO });
+        }
     }
 }

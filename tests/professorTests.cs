@@ -72,5 +72,18 @@ namespace fentera.Tests
             p.salvar(new tb_professor() { ID_PROFESSOR = id, FL_COORDENADOR = true });
             Assert.True(p.listar(id).FL_COORDENADOR);
         }
+    
+
+        [Fact]
+        public void salvar_inserts_a_new_teacher()
+        {
+            professor p = new professor();
+            p.setsessao(seg_sessaoTests.admin());
+            string nome = "Prof " + Banco.novoId();
+            long id = p.salvar(new tb_professor() { DS_NOME = nome, CD_MATRICULA = "P1", ID_SITUACAO = 1, FL_COORDENADOR = true });
+            tb_professor salvo = p.listar(id);
+            Assert.Equal(nome, salvo.DS_NOME);
+            Assert.True(salvo.FL_COORDENADOR);
+        }
     }
 }

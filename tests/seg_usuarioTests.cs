@@ -118,5 +118,24 @@ namespace fentera.Tests
             Assert.True(u.resetarsenha(id));
             Assert.True(new seg_sessao().login(login, "1234", "127.0.0.1", 1, 0, 0).FL_TROCARSENHA);
         }
+    
+
+        [Fact]
+        public void enviarsenha_mails_the_user_a_new_password_that_logs_in()
+        {
+            System.IO.Directory.CreateDirectory("/tmp/fentera-mail");
+            seg_usuario u = new seg_usuario();
+            u.setsessao(seg_sessaoTests.admin());
+            string login = "mail" + Banco.novoId();
+            long id = u.salvar(new tb_seg_usuario() { DS_NOME = "Mail", CD_LOGIN = login, ID_SITUACAO = 1, DS_EMAIL = login + "@escola.local" });
+            u.trocarsenha(id, "1234", "outra");
+            var antes = System.IO.Directory.GetFiles("/tmp/fentera-mail");
+
+            Assert.True(u.enviarsenha(id, 1));
+            string mensagem = System.IO.File.ReadAllText(System.IO.Directory.GetFiles("/tmp/fentera-mail").Except(antes).Single());
+            Assert.Contains("To: " + login + "@escola.local", mensagem);
+            Assert.Contains("1234", mensagem);
+            Assert.NotNull(new seg_sessao().login(login, "1234", "127.0.0.1", 1, 0, 0));
+        }
     }
 }
