@@ -15,11 +15,13 @@ namespace fentera.Tests
     /// </summary>
     internal static class Banco
     {
-        private static long ultimo = DateTime.Now.Ticks / 10000000 % 1000000 * 1000;
+        // Ids go up in steps of 1000 (and fit in an int), so the ids that MariaDB gives the rows
+        // a save adds, just above the highest id in their table, are not handed out here.
+        private static long ultimo = DateTime.Now.Ticks / 10000000 % 100000 * 10000;
 
         public static long novoId()
         {
-            return Interlocked.Increment(ref ultimo);
+            return Interlocked.Add(ref ultimo, 1000);
         }
 
         public static DataTable sql(string texto)
