@@ -53,7 +53,7 @@ namespace fentera.negocio
         {
             fentera.entity.WISESelect retorno = new fentera.entity.WISESelect();
             retorno.Add(new fentera.entity.SelectValue() { value = "F", text = "Física" });
-            retorno.Add(new fentera.entity.SelectValue() { value = "J", text = "Juríca" });
+            retorno.Add(new fentera.entity.SelectValue() { value = "J", text = "Jurídica" });
             return retorno;
         }
 

@@ -118,9 +118,9 @@ namespace fentera.negocio
 
         public bool enviarsenha(long ID_USUARIO, long tipoenvio)
         {
-            resetarsenha(ID_USUARIO);
             System.Net.Mail.MailMessage mensagem = new System.Net.Mail.MailMessage() { Subject = "Nova senha", Body = "Sua nova senha: " + SENHA_RESET };
             mensagem.To.Add(listar(ID_USUARIO).DS_EMAIL);
+            resetarsenha(ID_USUARIO);
             // The delivery method and pickup folder of system.net/mailSettings are set here too, as
             // Mono's SmtpClient reads only the network settings.
             System.Net.Configuration.SmtpSection smtp = (System.Net.Configuration.SmtpSection)System.Configuration.ConfigurationManager.GetSection("system.net/mailSettings/smtp");

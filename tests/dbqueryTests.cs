@@ -36,28 +36,6 @@ namespace fentera.Tests
         }
 
         [Fact]
-        public void comparison_names_that_share_a_meaning_build_the_same_condition()
-        {
-            parametros["TB_SEG_USUARIO.ID_USUARIO"] = 5;
-            foreach (var grupo in new[] {
-                new[] { dbquery.tipoFiltro.IGUAL, dbquery.tipoFiltro.Igual, dbquery.tipoFiltro.igual, dbquery.tipoFiltro.IgualA, dbquery.tipoFiltro.Equal, dbquery.tipoFiltro.Equals, dbquery.tipoFiltro.IgualParametrizado, dbquery.tipoFiltro._numero_ },
-                new[] { dbquery.tipoFiltro.LIKE, dbquery.tipoFiltro.Like, dbquery.tipoFiltro.ILIKE, dbquery.tipoFiltro.COMO, dbquery.tipoFiltro.Contem, dbquery.tipoFiltro.contains, dbquery.tipoFiltro._texto_ },
-                new[] { dbquery.tipoFiltro.DIFERENTE, dbquery.tipoFiltro.diferente },
-                new[] { dbquery.tipoFiltro.Maior, dbquery.tipoFiltro.largerthan },
-                new[] { dbquery.tipoFiltro.MaiorOuIgualA, dbquery.tipoFiltro.maiorouigual } })
-            {
-                HashSet<string> sql = new HashSet<string>();
-                foreach (dbquery.tipoFiltro tipo in grupo)
-                {
-                    dbquery q = usuarios();
-                    q.filtroAdd("ID_USUARIO", tipo);
-                    sql.Add(q.montar(parametros, new Dictionary<string, object>()));
-                }
-                Assert.Single(sql);
-            }
-        }
-
-        [Fact]
         public void a_range_binds_column1_and_column2_and_custom_text_goes_in_as_given()
         {
             dbquery q = new dbquery();

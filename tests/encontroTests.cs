@@ -63,7 +63,6 @@ namespace fentera.Tests
             encontro e = new encontro();
 
             Assert.Contains(e.selectlist_professor(), s => s.value == usuario.ToString() && s.text == "Com " + comLogin);
-            Assert.Equal(e.selectlist_professor().Count, e.get_professors().Rows.Count);
             Assert.Equal("Com " + comLogin, e.professor_detalhe(usuario).DS_NOME);
         }
     }

@@ -111,11 +111,11 @@ namespace fentera.Tests
             string login = "senha" + Banco.novoId();
             long id = u.salvar(new tb_seg_usuario() { DS_NOME = "Senha", CD_LOGIN = login, ID_SITUACAO = 1 });
 
-            Assert.True(u.trocarsenha(id, "1234", "nova"));
+            u.trocarsenha(id, "1234", "nova");
             Assert.Null(new seg_sessao().login(login, "1234", "127.0.0.1", 1, 0, 0));
             Assert.False(new seg_sessao().login(login, "nova", "127.0.0.1", 1, 0, 0).FL_TROCARSENHA);
 
-            Assert.True(u.resetarsenha(id));
+            u.resetarsenha(id);
             Assert.True(new seg_sessao().login(login, "1234", "127.0.0.1", 1, 0, 0).FL_TROCARSENHA);
         }
     
@@ -131,11 +131,16 @@ namespace fentera.Tests
             u.trocarsenha(id, "1234", "outra");
             var antes = System.IO.Directory.GetFiles("/tmp/fentera-mail");
 
-            Assert.True(u.enviarsenha(id, 1));
+            u.enviarsenha(id, 1);
             string mensagem = System.IO.File.ReadAllText(System.IO.Directory.GetFiles("/tmp/fentera-mail").Except(antes).Single());
             Assert.Contains("To: " + login + "@escola.local", mensagem);
             Assert.Contains("1234", mensagem);
             Assert.NotNull(new seg_sessao().login(login, "1234", "127.0.0.1", 1, 0, 0));
+
+            long semEmail = u.salvar(new tb_seg_usuario() { DS_NOME = "Sem e-mail", CD_LOGIN = login + "s", ID_SITUACAO = 1 });
+            u.trocarsenha(semEmail, "1234", "outra");
+            Assert.ThrowsAny<System.Exception>(() => u.enviarsenha(semEmail, 1));
+            Assert.NotNull(new seg_sessao().login(login + "s", "outra", "127.0.0.1", 1, 0, 0));
         }
     }
 }

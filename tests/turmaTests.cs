@@ -15,8 +15,9 @@ namespace fentera.Tests
         [Fact]
         public void listar_by_id_gives_a_class_with_its_level_and_student_count()
         {
-            long nivel = Banco.novoId(), turma = Banco.novoId(), professor = Banco.novoId();
-            Banco.sql("INSERT INTO TB_ACCESS_NIVEIS (CODIGO, NIVEL) VALUES (" + nivel + ", 'Nível " + nivel + "')");
+            long idioma = Banco.novoId(), nivel = Banco.novoId(), turma = Banco.novoId(), professor = Banco.novoId();
+            Banco.sql("INSERT INTO TB_ACCESS_IDIOMAS (CODIGO, IDIOMA) VALUES (" + idioma + ", 'Idioma " + idioma + "')");
+            Banco.sql("INSERT INTO TB_ACCESS_NIVEIS (CODIGO, NIVEL, IDIOMA) VALUES (" + nivel + ", 'Nível " + nivel + "', " + idioma + ")");
             Banco.sql("INSERT INTO TB_ACCESS_TURMAS (CODIGO, DESCRICAO, NIVEL, PEC, STATUS, ID_PROFESSOR) VALUES (" + turma + ", 'Turma " + turma + "', " + nivel + ", 'PEC', 'N', " + professor + ")");
             Banco.sql("INSERT INTO TB_ALUNO_TURMA (ID_ALUNO, ACCESS_TURMA) VALUES (" + Banco.novoId() + ", " + turma + "), (" + Banco.novoId() + ", " + turma + ")");
 
@@ -25,6 +26,7 @@ namespace fentera.Tests
             Assert.Equal("Turma " + turma, t.DESCRICAO);
             Assert.Equal(nivel, t.NIVEL_CODIGO);
             Assert.Equal("Nível " + nivel, t.NIVEL_DESCRICAO);
+            Assert.Equal("Idioma " + idioma, t.IDIOMA_DESCRICAO);
             Assert.Equal(new[] { "N", "PEC" }, new[] { t.STATUS, t.PEC });
             Assert.Equal(professor, t.ID_PROFESSOR);
             Assert.Equal(2, t.QT_ALUNOS);

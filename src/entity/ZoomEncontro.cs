@@ -20,7 +20,7 @@ namespace fentera.entity
         public DateTime dt_termino { get; set; }
         public int recurrence_tipo { get; set; }
         public int duracao { get; set; }
-        // Table-valued parameters of PCK_POR_ENCONTRO.ENCONTRO_SALVAR (AddWithValue sends a DataTable as Structured).
+        // Text parameters of PCK_POR_ENCONTRO.ENCONTRO_SALVAR: "id;id;" lists (ut_turma the class codes).
         public string ut_encontro { get; set; }
         public string ut_turma { get; set; }
         public long id_encontro { get; set; }
