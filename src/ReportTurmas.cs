@@ -124,11 +124,10 @@ namespace fentera.negocio
                     var total_checkpoint = Convert.ToInt32(dr["QTD_CHECKPOINT_GOALS_TOT"]);
                     var conc_checkpoint = Convert.ToInt32(dr["QTD_CHECKPOINT_GOALS_OK"]);
 
-                    // If QTD_CHECKPOINT_TOTAL is 0, this division throws DivideByZeroException.
-                    // The total_checkpoint > 0 check further down does not protect it.
+                    // A QTD_CHECKPOINT_TOTAL of 0 gives a done/total ratio of 0.
                     decimal concluido = Convert.ToDecimal(dr["QTD_CHECKPOINT_FEITO"]);
                     decimal total = Convert.ToDecimal(dr["QTD_CHECKPOINT_TOTAL"]);
-                    decimal porcentagem = concluido / total;
+                    decimal porcentagem = total > 0 ? concluido / total : 0;
 
 
                     if (total_checkpoint > 0)

@@ -117,9 +117,7 @@ namespace fentera.negocio
                 if (blog.FL_ATIVO.HasValue)
                 {
                     DB.ParameterAdd("TB_BLOG.FL_ATIVO", blog.FL_ATIVO);
-                    // This uses "diferente", so it returns posts whose FL_ATIVO differs from the
-                    // given value.
-                    query.filtroAdd("FL_ATIVO", dbquery.tipoFiltro.diferente);
+                    query.filtroAdd("FL_ATIVO", dbquery.tipoFiltro.igual);
                 }
             }
 

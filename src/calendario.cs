@@ -106,7 +106,10 @@ namespace fentera.negocio
             f.dt_ini = string.Format("01/{0}/{1}", MES.ToString("D2"), ANO);
             f.dt_fim = string.Format("{0}/{1}/{2}", dtfim.Day.ToString("D2"), dtfim.Month.ToString("D2"), dtfim.Year);
 
-            return tb_calendario.CreateList(_query_(null, f));
+            // The shared events of the month come first, then the student's own.
+            List<tb_calendario> pCAD = tb_calendario.CreateList(_query_(null, f));
+            List<tb_calendario> pALU = tb_calendario.CreateList(_query_(null, f, new entity.tb_calendario() { ID_ALUNO = ID_ALUNO }));
+            return pCAD.Concat(pALU).ToList();
         }
         public List<tb_calendario> listarFromSQL(long ID_ALUNO, long MES, long ANO)
         {

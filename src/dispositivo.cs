@@ -191,7 +191,7 @@ namespace fentera.negocio
             string cmd = "PCK_POR_MOBILE.DISPOSITIVO_SALVAR";
             DB.ParameterClear();
             DB.ParameterAdd("P_ID_PASSAPORTE", this.id_passaporte);
-            DB.ParameterAdd("ID_DISPOSITIVO", dispositivo.ID_DISPOSITIVO);
+            DB.ParameterAdd("P_ID_DISPOSITIVO", dispositivo.ID_DISPOSITIVO);
             DB.ParameterAdd("P_DS_FCM_TOKEN", dispositivo.DS_FCM_TOKEN);
             return ExecuteProcedure(cmd);
         }

@@ -81,10 +81,10 @@ namespace fentera.negocio
                 // TOTAL is read from the first row, so the procedure must repeat the full match
                 // count on every row.
                 model.paginacao.total = Convert.ToInt32(dt.Rows[0]["TOTAL"]);
-                // termino is TOTAL divided by 100, rounded down. For example, a TOTAL of 250 gives
-                // 2. The decimal conversion avoids integer overflow, and Math.Floor keeps the
-                // rounding explicit.
-                model.paginacao.termino = (int)Math.Floor(Convert.ToDecimal(dt.Rows[0]["TOTAL"]) / 100);
+                // termino is the last zero-based page: TOTAL divided by 100, rounded up, less one.
+                // For example, a TOTAL of 250 gives 2 and one of 200 gives 1. The decimal
+                // conversion avoids integer overflow.
+                model.paginacao.termino = (int)Math.Ceiling(Convert.ToDecimal(dt.Rows[0]["TOTAL"]) / 100) - 1;
                 model.listOrdenacao = this.selectlist_ordenacao();
             }
             else
@@ -416,12 +416,18 @@ namespace fentera.negocio
             cmd.CommandText = "[PCK_POR_ENCONTRO.ENCONTRO_SALVAR]";
             cmd.CommandType = CommandType.StoredProcedure;
             SqlDataAdapter adapter = new SqlDataAdapter(cmd);
-            adapter.Fill(dsResultado);
-            retorno = dsResultado.Tables[0];
-            dsResultado.Dispose();
-            dsResultado = null;
-            adapter.Dispose();
-            conn.Close();
+            try
+            {
+                adapter.Fill(dsResultado);
+                retorno = dsResultado.Tables[0];
+            }
+            finally
+            {
+                dsResultado.Dispose();
+                dsResultado = null;
+                adapter.Dispose();
+                conn.Close();
+            }
             // If the procedure returns no rows at all, Rows[0] throws here instead of falling
             // through to 0.
             if (retorno.Rows[0][0] != DBNull.Value)

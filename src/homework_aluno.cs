@@ -265,9 +265,14 @@ namespace fentera.negocio
 
         public Int64? obtem_homework_nota_corrigir(Int64 id_aluno, Int64 id_memo_homework, Int64 id_turma)
         {
-            // Reads only the first row; with no matching row Rows[0] throws
-            // IndexOutOfRangeException, and with several rows the rest are ignored.
-            return fentera.comum.FormataDados.getDBInt64(this._query_homework_corrigir_nota_aluno(id_memo_homework, id_aluno, id_turma).Rows[0], "Media"); 
+            // Reads only the first row; with no matching row there is no mark (null), and with
+            // several rows the rest are ignored.
+            DataTable dt = this._query_homework_corrigir_nota_aluno(id_memo_homework, id_aluno, id_turma);
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
+            return fentera.comum.FormataDados.getDBInt64(dt.Rows[0], "Media"); 
         }
 
 
@@ -318,9 +323,9 @@ namespace fentera.negocio
             DataTable result = DB.ExecuteQuery(q);
             foreach (DataRow r in result.Rows)
             {
-                // The query already drops rows with null NR_GOALS_OK, so this branch only guards
-                // against the filter being changed.
-                if (r["NR_GOALS_OK"] == DBNull.Value)
+                // The query already drops rows with null NR_GOALS_OK, so this branch takes a
+                // package whose goal total is 0.
+                if (r["NR_GOALS_OK"] == DBNull.Value || Convert.ToInt64(r["NR_GOALS_TOT"]) == 0)
                 {
                     r["Media"] = 0;
                 }
@@ -328,8 +333,7 @@ namespace fentera.negocio
                 {
                     // Integer percent of goals reached, rounded half to even by Math.Round: 7 of 9
                     // gives 77.78, stored as 78; 1 of 8 gives 12.5, stored as 12. The filter on
-                    // NR_GOALS_TOT keeps nulls out, but a zero total makes the double division
-                    // yield infinity or NaN and the long cast then gives an undefined value.
+                    // NR_GOALS_TOT keeps nulls out.
                     r["Media"] = (long)Math.Round( (Convert.ToDouble(r["NR_GOALS_OK"]) * 100 / Convert.ToInt64(r["NR_GOALS_TOT"])),0);
                 }
 
@@ -352,6 +356,14 @@ namespace fentera.negocio
         {
             WISELista<tb_homework> ret = new WISELista<tb_homework>();
             DataTable dt = this._query_homework_corrigir_aluno(id_aluno, id_turma);
+            // A title keeps the packages whose title holds it, whatever the case.
+            if (!string.IsNullOrEmpty(titulo))
+            {
+                foreach (DataRow r in dt.Select())
+                {
+                    if (r["DS_PACOTE"].ToString().IndexOf(titulo, StringComparison.OrdinalIgnoreCase) < 0) dt.Rows.Remove(r);
+                }
+            }
             ret.list = tb_homework.CreateList(dt);
 
             ret.paginacao = new WISEPaginacao();

@@ -84,15 +84,17 @@ namespace fentera.negocio
         }
 
         /// <summary>
-        /// Reads the same view and sum as obtem_qtd_pendentes_mytext.
+        /// Sums the recording view's rows with TP_ORIGEM 2, as obtem_qtd_pendentes_mytext sums the
+        /// text view.
         /// </summary>
         public long obtem_qtd_pendentes_recording(long id_professor)
         {
             DB.ParameterClear();
             if (id_professor > 0)
             {
-                string sql = "select sum(QTDE) AS QTDE from VM_MENSAGENS_PROFESSOR ";
+                string sql = "select sum(QTDE) AS QTDE from VW_MENSAGENS_PROFESSOR_RECORDING ";
                 sql += "where ID_PROFESSOR = " + id_professor;
+                sql += " AND TP_ORIGEM =  2 ";
 
                 DataTable tbResultado = DB.ExecuteQuery(sql);
 

@@ -133,12 +133,12 @@ namespace fentera.negocio
                 "\tINNER JOIN TB_NOTIFICACAO D ON (D.ID_NOTIFICACAO = C.ID_NOTIFICACAO)\r\n" +
                 "    WHERE ISNULL(FL_ENVIADO,0) = 0 AND DH_ENVIO <= GETDATE()";
             DataTable dt = DB.ExecuteQuery(querySql);
-            // Each push is sent before its row is marked sent. Because _sendNotification catches
-            // every exception, a failed push is still marked as sent.
+            // Each push is sent before its row is marked sent. A failed push is not marked, so the
+            // next call sends it again.
             foreach(DataRow dr in dt.Rows)
             {
-                _sendNotification(dr["DS_TITULO_PT"].ToString(), dr["DS_FCM_TOKEN"].ToString());
-                _set_enviado(Convert.ToInt64(dr["ID_NOTIFICACAO"]), Convert.ToInt64(dr["ID_ALUNO"]));
+                if (_sendNotification(dr["DS_TITULO_PT"].ToString(), dr["DS_FCM_TOKEN"].ToString()))
+                    _set_enviado(Convert.ToInt64(dr["ID_NOTIFICACAO"]), Convert.ToInt64(dr["ID_ALUNO"]));
             }
             return 0;
         }
@@ -146,23 +146,24 @@ namespace fentera.negocio
         public bool sendOneMessage(long ID_ALUNO, string DS_MENSAGEM)
         {
             // An empty token means the student has no linked device. Nothing is sent, but the
-            // result is still true.
+            // result is still true. A failed push gives false.
             string token = _query_dispositivo(ID_ALUNO);
             if(token != "")
             {
-                _sendNotification(DS_MENSAGEM, token);
+                return _sendNotification(DS_MENSAGEM, token);
             }
             return true;
         }
 
         public bool sendNotification(long ID_NOTIFICACAO, string DS_MENSAGEM)
         {
-            // Null means no unsent recipients. The notification is marked sent either way, with
-            // student 0 meaning the whole notification.
+            // Null means no unsent recipients. The notification is then marked sent, with student
+            // 0 meaning the whole notification; a failed push leaves it unsent and gives false.
             string[] tokens = _query_dispositivos(ID_NOTIFICACAO);
             if (tokens != null)
             {
-                _sendNotification(DS_MENSAGEM, "", tokens);
+                if (!_sendNotification(DS_MENSAGEM, "", tokens))
+                    return false;
             }
             _set_enviado(ID_NOTIFICACAO);
             return true;
@@ -170,9 +171,10 @@ namespace fentera.negocio
 
         /// <summary>
         /// A single token is sent under "to". A token array is sent under "registration_ids", and
-        /// the single token is then ignored. Exceptions are caught here and not passed to callers.
+        /// the single token is then ignored. Exceptions are caught here and not passed to callers:
+        /// the result is false when the push failed.
         /// </summary>
-        protected void _sendNotification(string texto, string token, string[] tokens=null)
+        protected bool _sendNotification(string texto, string token, string[] tokens=null)
         {
 #pragma warning disable CS0168 // A variável "ow_ex" é declarada, mas nunca é usada
             try
@@ -237,10 +239,11 @@ namespace fentera.negocio
                         }
                     }
                 }
+                return true;
             }
             catch(Exception ow_ex)
             {
-                
+                return false;
             }
 #pragma warning restore CS0168 // A variável "ow_ex" é declarada, mas nunca é usada
 

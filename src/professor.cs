@@ -227,7 +227,7 @@ FROM TB_ACCESS_TURMAS A LEFT JOIN TB_ACCESS_NIVEIS  ON (TB_ACCESS_NIVEIS.CODIGO 
         // CODIGO is appended to the SQL as text rather than passed as a parameter.
         if (!string.IsNullOrWhiteSpace(turma.CODIGO.ToString()))
         {
-          cmd += " where CODIGO=" + turma.CODIGO.ToString();
+          cmd += " where A.CODIGO=" + turma.CODIGO.ToString();
 
         }
       }

@@ -146,7 +146,7 @@ namespace fentera.negocio
         {
             WISELista<fentera.entity.tb_recording> w = new WISELista<fentera.entity.tb_recording>();
 
-            DataTable c = _query_recording_corrigir_aluno(id_aluno, id_turma);
+            DataTable c = _query_recording_corrigir_aluno(id_aluno, id_turma, filtroMyText);
 
             w.list = tb_recording.CreateList(c);
             w.paginacao = new WISEPaginacao();
@@ -171,16 +171,16 @@ namespace fentera.negocio
         /// An id of 0 makes the query below skip the recording filter and list every recording of
         /// the student in the class.
         /// </summary>
-        private DataTable _query_recording_corrigir_aluno(long id_aluno, long id_turma)
+        private DataTable _query_recording_corrigir_aluno(long id_aluno, long id_turma, string filtroMyText)
         {
-            return _query_recording_corrigir_aluno(0, id_aluno, id_turma);
+            return _query_recording_corrigir_aluno(0, id_aluno, id_turma, filtroMyText);
         }
 
         /// <summary>
-        /// The recording filter is applied only when id_memo_recording is greater than 0; class and
-        /// student are always filtered.
+        /// The recording filter is applied only when id_memo_recording is greater than 0, and the
+        /// title filter only when a title is given; class and student are always filtered.
         /// </summary>
-        private DataTable _query_recording_corrigir_aluno(long id_memo_recording, long id_aluno, long id_turma)
+        private DataTable _query_recording_corrigir_aluno(long id_memo_recording, long id_aluno, long id_turma, string filtroMyText = null)
         {
 
             DB.ParameterClear();
@@ -213,6 +213,12 @@ namespace fentera.negocio
 
             DB.ParameterAdd("VW_RECORDING_ALUNO_TURMA.ID_ALUNO", id_aluno);
             c.filtroAdd("ID_ALUNO", dbquery.tipoFiltro.IGUAL, id_aluno.ToString());
+
+            if (filtroMyText != null)
+            {
+                DB.ParameterAdd("VW_RECORDING_ALUNO_TURMA.DS_TITULO", filtroMyText);
+                c.filtroAdd("DS_TITULO", dbquery.tipoFiltro.ILIKE, filtroMyText);
+            }
 
             c.Ordenacao_Add("DS_TITULO", "asc");
 

@@ -90,6 +90,11 @@ namespace fentera.negocio
         public bool trocarsenha(long ID_USUARIO, string SENHA_ATUAL, string SENHA_NOVA)
         {
             string cd_login = retornaCodigoLoginUsuario(ID_USUARIO);
+            // The current password must log in before the new one is saved.
+            if (new seg_sessao().login(cd_login, SENHA_ATUAL, "", id_dominio, 0, 0) == null)
+            {
+                return false;
+            }
             _update_usuario_senha(
                 new tb_seg_usuario()
                 {

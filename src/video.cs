@@ -45,10 +45,9 @@ namespace fentera.negocio
                 retorno.paginacao.ultimo = (pageNo * 100) + dt.Rows.Count;
                 retorno.paginacao.quantidade = pageNo;
                 retorno.paginacao.total = Convert.ToInt32(dt.Rows[0]["TOTAL"]);
-                // termino is TOTAL / 100 rounded down, the last zero-based page. For example, 250
-                // matches give 2. An exact multiple such as 200 also gives 2, one page past the
-                // last page that has data.
-                retorno.paginacao.termino = (int)Math.Floor(Convert.ToDecimal(dt.Rows[0]["TOTAL"]) / 100);
+                // termino is the last zero-based page: TOTAL / 100 rounded up, less one. For
+                // example, 250 matches give 2 and 200 give 1.
+                retorno.paginacao.termino = (int)Math.Ceiling(Convert.ToDecimal(dt.Rows[0]["TOTAL"]) / 100) - 1;
                 retorno.listOrdenacao = selectlistOrdenacao();
             }
             else

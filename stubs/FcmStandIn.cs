@@ -1,6 +1,7 @@
 // Stand-in for FCM's send service (not the service): WebRequest.RegisterPrefix hands it the
 // requests to the address notificacao.cs posts to. It answers each POST as the service does, with
-// the count of messages taken, and keeps each JSON body so a test can read what was pushed.
+// the count of messages taken, and keeps each JSON body so a test can read what was pushed. While a
+// test sets ForaDoAr, a request fails as when the service cannot be reached.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,6 +20,8 @@ namespace FcmStandIn
         /// The JSON bodies received, oldest first.
         /// </summary>
         public static readonly List<string> Enviados = new List<string>();
+
+        public static bool ForaDoAr;
 
         public static void Registrar()
         {
@@ -49,6 +52,7 @@ namespace FcmStandIn
 
             public override Stream GetRequestStream()
             {
+                if (ForaDoAr) throw new WebException("Unable to connect to the remote server", WebExceptionStatus.ConnectFailure);
                 return corpo;
             }
 

@@ -35,7 +35,7 @@ namespace fentera.Tests
         }
 
         [Fact]
-        public void the_active_flag_keeps_posts_whose_flag_differs_and_a_valid_ordering_is_used()
+        public void the_active_flag_keeps_posts_with_that_flag_and_a_valid_ordering_is_used()
         {
             string titulo = "Post " + Banco.novoId();
             long ativo = post(titulo + " B", 1, "2030-01-01 10:00:00");
@@ -43,8 +43,8 @@ namespace fentera.Tests
 
             blog b = new blog();
             var ids = b.listar(null, null, new tb_blog() { FL_ATIVO = true }).list.Select(p => p.ID_BLOG).ToList();
-            Assert.Contains(inativo, ids);
-            Assert.DoesNotContain(ativo, ids);
+            Assert.Contains(ativo, ids);
+            Assert.DoesNotContain(inativo, ids);
 
             // Newest id first by default; by title when the ordering is valid.
             var padrao = b.listar(null, new WISEFiltro() { ordenacao = "DS_TITULO  asc" }).list.Where(p => p.DS_TITULO.StartsWith(titulo)).Select(p => p.ID_BLOG);

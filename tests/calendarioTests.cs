@@ -69,14 +69,15 @@ namespace fentera.Tests
         }
 
         [Fact]
-        public void listar_a_month_gives_the_shared_events_from_its_first_to_its_last_day()
+        public void listar_a_month_gives_the_shared_events_then_the_students_own_from_its_first_to_its_last_day()
         {
-            long jan = Banco.novoId(), primeiro = Banco.novoId(), ultimo = Banco.novoId(), mar = Banco.novoId();
+            long aluno = Banco.novoId(), jan = Banco.novoId(), primeiro = Banco.novoId(), ultimo = Banco.novoId(), mar = Banco.novoId(), proprio = Banco.novoId();
             Banco.sql("INSERT INTO TB_CALENDARIO (ID_CALENDARIO, DT_EVENTO, ID_ALUNO) VALUES (" + jan + ", '2088-01-31 23:00:00', 0), ("
-                + primeiro + ", '2088-02-01 00:00:00', 0), (" + ultimo + ", '2088-02-29 18:00:00', 0), (" + mar + ", '2088-03-01 00:00:00', 0)");
+                + primeiro + ", '2088-02-01 00:00:00', 0), (" + ultimo + ", '2088-02-29 18:00:00', 0), (" + mar + ", '2088-03-01 00:00:00', 0), ("
+                + proprio + ", '2088-02-10 00:00:00', " + aluno + ")");
 
-            long?[] lista = ids(new calendario().listar(Banco.novoId(), 2, 2088));
-            Assert.Equal(new long?[] { primeiro, ultimo }, lista.Where(id => id == jan || id == primeiro || id == ultimo || id == mar));
+            long?[] lista = ids(new calendario().listar(aluno, 2, 2088));
+            Assert.Equal(new long?[] { primeiro, ultimo, proprio }, lista.Where(id => id == jan || id == primeiro || id == ultimo || id == mar || id == proprio));
         }
 
         [Fact]

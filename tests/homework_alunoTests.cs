@@ -78,11 +78,13 @@ namespace fentera.Tests
 
             // 7 of 9 goals is 77.78%.
             Assert.Equal(78L, h.obtem_homework_nota_corrigir(aluno, feito, t));
+            Assert.Null(h.obtem_homework_nota_corrigir(aluno, semMeta, t));
 
             // One row per package, and none for the package without goals.
             WISELista<tb_homework> lista = h.listar_homework_correcao(aluno, t, null);
             Assert.Equal(new long?[] { feito, dois }, lista.list.Select(x => x.ID_PACOTE).OrderBy(x => x));
             Assert.Equal(2, lista.paginacao.total);
+            Assert.Equal(new long?[] { dois }, h.listar_homework_correcao(aluno, t, "Dois").list.Select(x => x.ID_PACOTE));
         }
 
         [Fact]

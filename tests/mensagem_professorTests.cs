@@ -29,8 +29,8 @@ namespace fentera.Tests
             Assert.Equal(turma, pendente.ACCESS_TURMA);
             Assert.Equal(2, pendente.QTDE);
             Assert.Equal(2, m.obtem_qtd_pendentes_mytext(professor));
-            // The recording count reads the same view and sum.
-            Assert.Equal(2, m.obtem_qtd_pendentes_recording(professor));
+            // The recording count is the open student message on a recording.
+            Assert.Equal(1, m.obtem_qtd_pendentes_recording(professor));
         }
 
         [Fact]

@@ -44,6 +44,8 @@ namespace fentera.Tests
             n.enviar(devida, a.ToString(), DateTime.Now.AddMinutes(-1));
             n.enviar(futura, a.ToString(), DateTime.Now.AddDays(1));
 
+            FcmStandIn.FcmStandIn.ForaDoAr = true;
+            try { n.enviar_nadata(); } finally { FcmStandIn.FcmStandIn.ForaDoAr = false; }
             string[] primeira = enviados(() => n.enviar_nadata()).Where(j => j.Contains(token)).ToArray();
             Assert.Single(primeira);
             Assert.Contains("\"to\":\"" + token + "\"", primeira[0]);
@@ -71,6 +73,8 @@ namespace fentera.Tests
             n.enviar(id, a1 + "," + a2 + "," + a3, DateTime.Now.AddDays(1));
             Banco.sql("UPDATE TB_NOTIFICA_ALUNO SET FL_ENVIADO = 1 WHERE ID_ALUNO = " + a3);
 
+            FcmStandIn.FcmStandIn.ForaDoAr = true;
+            try { Assert.False(n.sendNotification(id, "Aviso")); } finally { FcmStandIn.FcmStandIn.ForaDoAr = false; }
             string json = enviados(() => n.sendNotification(id, "Aviso")).Single();
             Assert.Contains("\"registration_ids\":[\"" + t1 + "\",\"" + t2 + "\"]", json);
             Assert.Empty(enviados(() => n.sendNotification(id, "Aviso")));

@@ -67,6 +67,7 @@ namespace fentera.Tests
             WISELista<tb_recording> lista = r.listar_recording_correcao(aluno, turma, null);
             Assert.Equal(new long?[] { nova, respondida }, lista.list.Select(x => x.ID_MEMO_RECORDING));
             Assert.Equal(2, lista.paginacao.total);
+            Assert.Equal(new long?[] { nova }, r.listar_recording_correcao(aluno, turma, "Nova").list.Select(x => x.ID_MEMO_RECORDING));
 
             tb_recording_aluno um = r.obtem_recording_corrigir(aluno, respondida, turma);
             Assert.Equal(respondida, um.ID_MEMO_RECORDING);

@@ -111,6 +111,7 @@ namespace fentera.Tests
             string login = "senha" + Banco.novoId();
             long id = u.salvar(new tb_seg_usuario() { DS_NOME = "Senha", CD_LOGIN = login, ID_SITUACAO = 1 });
 
+            Assert.False(u.trocarsenha(id, "errada", "outra"));
             u.trocarsenha(id, "1234", "nova");
             Assert.Null(new seg_sessao().login(login, "1234", "127.0.0.1", 1, 0, 0));
             Assert.False(new seg_sessao().login(login, "nova", "127.0.0.1", 1, 0, 0).FL_TROCARSENHA);
